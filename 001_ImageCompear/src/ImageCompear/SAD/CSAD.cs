@@ -1,0 +1,253 @@
+using ImageCompear.Data;
+using ImageCompear.GUI;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Windows.Forms;
+
+namespace ImageCompear.SAD
+{
+    /// <summary>
+    /// Scores every non-model image against the model image tile by tile, either by pixel SAD or by
+    /// colour-histogram SAD.
+    /// </summary>
+    class CSAD
+    {
+        public static int Progress = 0;
+        private static int modelBitmap;
+
+        
+
+        public delegate void dProgress();
+        /// <summary>
+        /// The private handler always runs first, so Progress counts every tile even with no
+        /// subscribers.
+        /// </summary>
+        private static dProgress d = new dProgress(increaseProgress);
+
+        public static event dProgress EProgres
+        {
+            add { d += value; }
+            remove { d -= value; }
+        }
+
+        private static void increaseProgress()
+        {
+            Progress++;
+        }
+        public static unsafe void SAD(int x, int y)
+        {
+            modelBitmap = CData.FindModelBitmap();
+            List<double> tempList;
+            List<List<double>> TreeList = new List<List<double>>();
+
+            double max = -1;
+
+            if (modelBitmap >= 0)
+            {
+                // The model image gets -1 so it is marked as the reference rather than scored.
+                CData.ListOfBitmaps[modelBitmap].ResultSAD = -1;
+                List<Bitmap> modelImages = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
+
+                for (int q = 0; q < CData.ListOfBitmaps.Count; q++)
+                {
+                    tempList = new List<double>();
+                    if (q != modelBitmap)
+                    {
+                        List<Bitmap> imageN = CData.DivideBitmap(CData.ListOfBitmaps[q].OryginalBitmap, x, y);
+
+                        double SUM = 0;
+                        for (int p = 0; p < modelImages.Count; p++)
+                        {
+                            // Raises progress once per tile compared, so a full run fires (images
+                            // - 1) * tile count times.
+                            d();
+                            // Tiles of the compared image are resized to the model tile size so
+                            // both pointers walk the same number of pixels; imageN must hold at
+                            // least as many tiles as modelImages.
+                            if (!(modelImages[p].Width == imageN[p].Width && modelImages[p].Height == imageN[p].Height))
+                                imageN[p] = CData.ResizeBitmap(imageN[p], modelImages[p].Width, modelImages[p].Height);
+
+                            double suma = 0.0;
+                            BitmapData data1 = modelImages[p].LockBits(new Rectangle(0, 0, modelImages[p].Width, modelImages[p].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+
+                            BitmapData data2 = imageN[p].LockBits(new Rectangle(0, 0, imageN[p].Width, imageN[p].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+
+                            byte* wsk1 = (byte*)(void*)data1.Scan0;
+                            byte* wsk2 = (byte*)(void*)data2.Scan0;
+                            int wysokosc = modelImages[p].Height;
+                            int szerokosc = modelImages[p].Width;
+                            for (int i = 0; i < wysokosc; i++)
+                            {
+
+                                for (int j = 0; j < szerokosc; j++)
+                                {
+                                    // 24bpp pixels are stored as blue, green, red, so offsets 2, 1
+                                    // and 0 give the red, green and blue channels; each pixel
+                                    // contributes 0..765.
+                                    double result = Math.Abs((double)(*(wsk1 + 2)) - (double)(*(wsk2 + 2))) +
+                                        Math.Abs((double)(*(wsk1 + 1)) - (double)(*(wsk2 + 1))) + Math.Abs((double)(*(wsk1 + 0)) - (double)(*(wsk2 + 0)));
+                                    // Pointers advance only per pixel and never skip the row
+                                    // Stride padding, so for widths not divisible by 4 later rows
+                                    // are read shifted by the padding bytes.
+                                    wsk1 += 3;
+                                    wsk2 += 3;
+                                    suma += result;
+                                }
+
+                            }
+
+                            modelImages[p].UnlockBits(data1);
+                            imageN[p].UnlockBits(data2);
+
+                            SUM += suma * suma;
+                            if (max < suma)
+                                max = suma;
+                            tempList.Add(suma);
+                        }
+                        // Divides the sum of squared tile scores by the tile count, giving a mean
+                        // square; x * y tiles is assumed to equal modelImages.Count.
+                        SUM /= x * y;
+
+                        // The divisor uses Width twice, so an image of width 100 divides by 10000
+                        // whatever its height; the square root then turns the mean square into an
+                        // RMS-like score.
+                        CData.ListOfBitmaps[q].ResultSAD = Math.Sqrt(SUM / (CData.ListOfBitmaps[q].OryginalBitmap.Width * CData.ListOfBitmaps[q].OryginalBitmap.Width));
+                        TreeList.Add(tempList);
+                        imageN.Clear();
+                    }
+                }
+                // The list is published before normalisation, so the form sees the normalised
+                // values when normalisation is on, as both refer to the same list.
+                Form1.TreeList = TreeList;
+                if (Form1.normalizatin)
+                {
+                    for (int q = 0; q < TreeList.Count; q++)
+                    {
+                        for (int p = 0; p < TreeList[q].Count; p++)
+                        {
+                            // max is the largest single tile score across every compared image, so
+                            // after division every tile lies in 0..1; if all scores are zero this
+                            // divides by zero and yields NaN.
+                            TreeList[q][p] /= max;
+                        }
+                    }
+                    for (int q = 0; q < TreeList.Count; q++)
+                    {
+                        double SUM = 0;
+                        for (int p = 0; p < TreeList[q].Count; p++)
+                        {
+
+                            SUM += (TreeList[q][p] * TreeList[q][p]);
+
+                        }
+                        // TreeList has no entry for the model, so from the model's index onward q
+                        // refers to the next bitmap's list; ResultMAX is stored on
+                        // ListOfBitmaps[q] by that shifted index.
+                        if (q != modelBitmap)
+                            CData.ListOfBitmaps[q].ResultMAX = SUM;
+                    }
+                }
+                modelImages.Clear();
+            }
+            else
+                MessageBox.Show("Nie wybrano obrazka głównego");
+            // Forces collection because each call creates many tile bitmaps that are only dropped,
+            // not disposed.
+            GC.Collect();
+        }
+
+        public static void HSAD(int x, int y)
+        {
+            modelBitmap = CData.FindModelBitmap();
+            List<double> tempList;
+            List<List<double>> TreeList = new List<List<double>>();
+
+            double max = -1;
+
+            if (modelBitmap >= 0)
+            {
+                CData.ListOfBitmaps[modelBitmap].ResultSAD = -1;
+                List<Bitmap> modelImages = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
+
+                for (int q = 0; q < CData.ListOfBitmaps.Count; q++)
+                {
+                    tempList = new List<double>();
+                    if (q != modelBitmap)
+                    {
+                        List<Bitmap> imageN = CData.DivideBitmap(CData.ListOfBitmaps[q].OryginalBitmap, x, y);
+
+                        double SUM = 0;
+                        for (int p = 0; p < modelImages.Count; p++)
+                        {
+                            d();
+                            if (!(modelImages[p].Width == imageN[p].Width && modelImages[p].Height == imageN[p].Height))
+                                imageN[p] = CData.ResizeBitmap(imageN[p], modelImages[p].Width, modelImages[p].Height);
+
+                            double[,] histogram1 = CData.GetHistogram(modelImages[p]);
+                            double[,] histogram2 = CData.GetHistogram(imageN[p]);
+
+                            double suma = 0.0;
+
+                            // Histograms are indexed [level, channel] for 256 levels and three
+                            // channels, compared per level and summed.
+                            for (int i = 0; i < 256; i++)
+                            {
+                                double result = Math.Abs(histogram1[i, 2] - histogram2[i, 2]) +
+                                        Math.Abs(histogram1[i, 1] - histogram2[i, 1]) + Math.Abs(histogram1[i, 0] - histogram2[i, 0]);
+                                suma += result;
+
+                            }
+                            SUM += suma * suma;
+                            if (max < suma)
+                                max = suma;
+                            tempList.Add(suma);
+                        }
+                        SUM /= x * y;
+                        // Mean square over tiles divided by the 256 histogram levels before the
+                        // root.
+                        CData.ListOfBitmaps[q].ResultSAD = Math.Sqrt(SUM / 256);
+                        TreeList.Add(tempList);
+                        imageN.Clear();
+                    }
+                }
+                Form1.TreeList = TreeList;
+                if (Form1.normalizatin)
+                {
+                    for (int q = 0; q < TreeList.Count; q++)
+                    {
+                        for (int p = 0; p < TreeList[q].Count; p++)
+                        {
+                            TreeList[q][p] /= max;
+                        }
+                    }
+                    for (int q = 0; q < TreeList.Count; q++)
+                    {
+                        double SUM = 0;
+                        for (int p = 0; p < TreeList[q].Count; p++)
+                        {
+
+                            SUM += (TreeList[q][p] * TreeList[q][p]);
+
+                        }
+                        if (q != modelBitmap)
+                            CData.ListOfBitmaps[q].ResultMAX = SUM;
+                    }
+                }
+                modelImages.Clear();
+            }
+            else
+                MessageBox.Show("Nie wybrano obrazka głównego");
+            GC.Collect();
+        }
+    }
+
+   
+
+
+
+    
+
+
+}
