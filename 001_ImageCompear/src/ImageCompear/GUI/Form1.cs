@@ -59,6 +59,8 @@ namespace ImageCompear.GUI
                     bitmap.ResultMAX.ToString("G5"), bitmap.ResultSAD.ToString("G5"), bitmap.ResultMSE.ToString("G5"),
                     bitmap.ResultNMSE.ToString("G5"), bitmap.ResultMSELum.ToString("G5") }));
             listViewImages.EndUpdate();
+            // Clearing the items drops the selection, which Mono does not report.
+            listViewImages_SelectedIndexChanged(listViewImages, EventArgs.Empty);
         }
 
         private void stepProgress()
