@@ -23,11 +23,11 @@ namespace ImageCompear.Tests
             return bitmap;
         }
 
-        public static void Load(params Bitmap[] bitmaps)
+        public static void Load(int model, params Bitmap[] bitmaps)
         {
             CData.ListOfBitmaps = new List<CBitmap>();
             for (int i = 0; i < bitmaps.Length; i++)
-                CData.ListOfBitmaps.Add(new CBitmap { NameBitmap = "b" + i, OryginalBitmap = bitmaps[i] });
+                CData.ListOfBitmaps.Add(new CBitmap { NameBitmap = "b" + i, OryginalBitmap = bitmaps[i], ModelBitmap = i == model });
         }
     }
 }

@@ -57,9 +57,6 @@ namespace ImageCompear.Bitmaps
             get { return histogram; }
             set { histogram = value; }
         }
-        /// <summary>
-        /// Set only when normalization is enabled; otherwise it keeps its earlier value.
-        /// </summary>
         public double ResultMAX
         {
             get { return resultMAX; }

@@ -81,17 +81,19 @@ namespace ImageCompear.MAX
 
                             int heights = ListOfBitmaps[n].Height, widths = ListOfBitmaps[n].Width;
                             for (int j = 0; j < heights; j++)
+                            {
                                 for (int k = 0; k < widths; k++)
                                 {
                                     double temp = Math.Abs(((byte*)(bmpPtr + 2))[0] - ((byte*)(bmpPtr2 + 2))[0]) + Math.Abs(((byte*)(bmpPtr + 1))[0] - ((byte*)(bmpPtr2 + 1))[0]) + Math.Abs((*bmpPtr) - (*bmpPtr2));
 
-                                    // Steps one pixel with no row padding; alignment holds only
-                                    // while Stride equals width times 3.
                                     bmpPtr += 3;
                                     bmpPtr2 += 3;
                                     if (temp > max)
                                         max = temp;
                                 }
+                                bmpPtr += bmpData.Stride - widths * 3;
+                                bmpPtr2 += bmpData2.Stride - widths * 3;
+                            }
                             ListOfBitmaps[n].UnlockBits(bmpData);
                             ListOfBitmaps2[n].UnlockBits(bmpData2);
                             resultMAX += max * max;
@@ -125,8 +127,8 @@ namespace ImageCompear.MAX
                             result += ListOfResult[l][k] * ListOfResult[l][k];
                         }
                         // The index l counts result rows, which skip the model.
-                        if (l != modelBitmap)
-                            CData.ListOfBitmaps[l].ResultMAX = result;
+                        int index = l < modelBitmap ? l : l + 1;
+                        CData.ListOfBitmaps[index].ResultMAX = result;
                     }
                 }
                 ListOfBitmaps.Clear();
@@ -210,8 +212,8 @@ namespace ImageCompear.MAX
                         {
                             result += ListOfResult[l][k] * ListOfResult[l][k];
                         }
-                        if (l != modelBitmap)
-                            CData.ListOfBitmaps[l].ResultMAX = result;
+                        int index = l < modelBitmap ? l : l + 1;
+                        CData.ListOfBitmaps[index].ResultMAX = result;
                     }
                 }
                 ListOfBitmaps.Clear();

@@ -77,6 +77,7 @@ namespace ImageCompear.MSE
 
                             int heights = ListOfBitmaps[n].Height, widths = ListOfBitmaps[n].Width;
                             for (int j = 0; j < heights; j++)
+                            {
                                 for (int k = 0; k < widths; k++)
                                 {
                                    
@@ -88,12 +89,13 @@ namespace ImageCompear.MSE
                                          + (((byte*)(bmpPtr + 1))[0] - ((byte*)(bmpPtr2 + 1))[0])
                                          * (((byte*)(bmpPtr + 1))[0] - ((byte*)(bmpPtr2 + 1))[0])
                                          + ((*bmpPtr) - (*bmpPtr2)) * ((*bmpPtr) - (*bmpPtr2));
-                                    // Steps one pixel with no row padding; alignment holds only
-                                    // while Stride equals width times 3.
                                     bmpPtr += 3;
                                     bmpPtr2 += 3;
                                     result += temp;
                                 }
+                                bmpPtr += bmpData.Stride - widths * 3;
+                                bmpPtr2 += bmpData2.Stride - widths * 3;
+                            }
                             ListOfBitmaps[n].UnlockBits(bmpData);
                             ListOfBitmaps2[n].UnlockBits(bmpData2);
 
@@ -129,10 +131,9 @@ namespace ImageCompear.MSE
                         {
                             result += ListOfResult[l][k] * ListOfResult[l][k];
                         }
-                        // The index l counts result rows, which skip the model, and the sum is
-                        // stored in ResultMAX, not ResultMSE.
-                        if (l != modelBitmap)
-                            CData.ListOfBitmaps[l].ResultMAX = result;
+                        // The index l counts result rows, which skip the model.
+                        int index = l < modelBitmap ? l : l + 1;
+                        CData.ListOfBitmaps[index].ResultMSE = result;
                     }
                 }
                 ListOfBitmaps.Clear();
@@ -219,8 +220,8 @@ namespace ImageCompear.MSE
                         {
                             result += ListOfResult[l][k] * ListOfResult[l][k];
                         }
-                        if (l != modelBitmap)
-                            CData.ListOfBitmaps[l].ResultMAX = result;
+                        int index = l < modelBitmap ? l : l + 1;
+                        CData.ListOfBitmaps[index].ResultMSE = result;
                     }
                 }
                 ListOfBitmaps.Clear();

@@ -95,6 +95,7 @@ namespace ImageCompear.MSELum
                     byte* bmpPtr = (byte*)bmpData.Scan0;
                     int heights = mybmp.Height, widths = mybmp.Width;
                     for (int i = 0; i < heights; i++)
+                    {
                         for (int j = 0; j < widths; j++)
                         {
 
@@ -107,10 +108,10 @@ namespace ImageCompear.MSELum
                             // Maps luma L to L / (L + 12.6 * L^0.63), giving a value between 0 and
                             // 1; e.g. L = 100 gives about 100 / (100 + 12.6 * 18.2) ≈ 0.30.
                             doubles[i * widths + j] = temp / (temp + 12.6 * Math.Pow(temp, 0.63));
-                            // Steps one pixel but never adds row padding, so the walk stays
-                            // aligned only while Stride equals width times 3.
                             bmpPtr += 3;
                         }
+                        bmpPtr += bmpData.Stride - widths * 3;
+                    }
                     mybmp.UnlockBits(bmpData);
                     ListOfDoubles.Add(doubles);
                 }
@@ -195,10 +196,9 @@ namespace ImageCompear.MSELum
                         {
                             result += MSELumBliscosc[l][k] * MSELumBliscosc[l][k];
                         }
-                        // Loop index l counts rows of the result list, which skip the model, and
-                        // the sum is written into ResultMAX rather than ResultMSELum.
-                        if (l != modelBitmap)
-                            CData.ListOfBitmaps[l].ResultMAX = result;
+                        // Loop index l counts rows of the result list, which skip the model.
+                        int index = l < modelBitmap ? l : l + 1;
+                        CData.ListOfBitmaps[index].ResultMSELum = result;
                     }
                 }
                 ListOfDoubles.Clear();
@@ -312,8 +312,8 @@ namespace ImageCompear.MSELum
                         {
                             result += MSELumBliscosc[l][k] * MSELumBliscosc[l][k];
                         }
-                        if (l != modelBitmap)
-                            CData.ListOfBitmaps[l].ResultMAX = result;
+                        int index = l < modelBitmap ? l : l + 1;
+                        CData.ListOfBitmaps[index].ResultMSELum = result;
                     }
                 }
                 ListOfDoubles.Clear();

@@ -73,6 +73,7 @@ namespace ImageCompear.NMSE
                             sr_B += scan[0];
                             scan += 3;
                         }
+                        scan += pixelBitmapData.Stride - width * 3;
                     }
                 }
                 Data.CData.ListOfBitmaps[modelBitmap].OryginalBitmap.UnlockBits(pixelBitmapData);
@@ -109,6 +110,7 @@ namespace ImageCompear.NMSE
                                     wzorSR_B += scan[0];
                                     scan += 3;
                                 }
+                                scan += pixelBitmapData.Stride - width * 3;
                             }
                         }
                         Data.CData.ListOfBitmaps[w].OryginalBitmap.UnlockBits(pixelBitmapData);
@@ -158,6 +160,8 @@ namespace ImageCompear.NMSE
                                         scanWzor += 3;
                                         sp += KWM1;
                                     }
+                                    scanModel += pixelModelData.Stride - width * 3;
+                                    scanWzor += pixelClientData.Stride - width * 3;
                                 }
 
                             }
@@ -200,9 +204,9 @@ namespace ImageCompear.NMSE
                         // Maps a wyniki index back to ListOfBitmaps by skipping the model; with
                         // the model at 1, w = 1 maps to 2.
                         int index = w < modelBitmap ? w : w + 1;
-                        // ResultMAX is the sum of squared normalized tile values and is written
-                        // only when normalization is on.
-                        Data.CData.ListOfBitmaps[index].ResultMAX = sp;
+                        // With normalization on, ResultNMSE is the sum of squared normalized tile
+                        // values.
+                        Data.CData.ListOfBitmaps[index].ResultNMSE = sp;
                     }
                 }
 
@@ -317,7 +321,7 @@ namespace ImageCompear.NMSE
                             sp += wyniki[w][c] * wyniki[w][c];
                         }
                         int index = w < modelBitmap ? w : w + 1;
-                        Data.CData.ListOfBitmaps[index].ResultMAX = sp;
+                        Data.CData.ListOfBitmaps[index].ResultNMSE = sp;
                     }
                 }
 

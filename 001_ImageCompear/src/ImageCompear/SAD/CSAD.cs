@@ -88,14 +88,12 @@ namespace ImageCompear.SAD
                                     // contributes 0..765.
                                     double result = Math.Abs((double)(*(wsk1 + 2)) - (double)(*(wsk2 + 2))) +
                                         Math.Abs((double)(*(wsk1 + 1)) - (double)(*(wsk2 + 1))) + Math.Abs((double)(*(wsk1 + 0)) - (double)(*(wsk2 + 0)));
-                                    // Pointers advance only per pixel and never skip the row
-                                    // Stride padding, so for widths not divisible by 4 later rows
-                                    // are read shifted by the padding bytes.
                                     wsk1 += 3;
                                     wsk2 += 3;
                                     suma += result;
                                 }
-
+                                wsk1 += data1.Stride - szerokosc * 3;
+                                wsk2 += data2.Stride - szerokosc * 3;
                             }
 
                             modelImages[p].UnlockBits(data1);
@@ -143,10 +141,9 @@ namespace ImageCompear.SAD
 
                         }
                         // TreeList has no entry for the model, so from the model's index onward q
-                        // refers to the next bitmap's list; ResultMAX is stored on
-                        // ListOfBitmaps[q] by that shifted index.
-                        if (q != modelBitmap)
-                            CData.ListOfBitmaps[q].ResultMAX = SUM;
+                        // refers to the next bitmap.
+                        int index = q < modelBitmap ? q : q + 1;
+                        CData.ListOfBitmaps[index].ResultSAD = SUM;
                     }
                 }
                 modelImages.Clear();
@@ -231,8 +228,8 @@ namespace ImageCompear.SAD
                             SUM += (TreeList[q][p] * TreeList[q][p]);
 
                         }
-                        if (q != modelBitmap)
-                            CData.ListOfBitmaps[q].ResultMAX = SUM;
+                        int index = q < modelBitmap ? q : q + 1;
+                        CData.ListOfBitmaps[index].ResultSAD = SUM;
                     }
                 }
                 modelImages.Clear();
