@@ -1,11 +1,6 @@
 using ImageCompear.Bitmaps;
 using ImageCompear.Data;
 using ImageCompear.GUI;
-using ImageCompear.MAX;
-using ImageCompear.MSE;
-using ImageCompear.MSELum;
-using ImageCompear.NMSE;
-using ImageCompear.SAD;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -15,8 +10,7 @@ namespace ImageCompear.Tests
 {
     public class ComparisonTests
     {
-        // In the order of CData.SortData and of Form1's method list.
-        static readonly Action<int, int>[] methods = { CMAX.MAX, CMAX.HMAX, CSAD.SAD, CSAD.HSAD, CMSE.MSE, CMSE.HMSE, CNMSE.NMSE, CNMSE.HNMSE, CMSELum.MSELum, CMSELum.HMSELum };
+        // Each pair of Form1.methods, in the order of CData.SortData, writes one of these results.
         static readonly Func<CBitmap, double>[] results = { b => b.ResultMAX, b => b.ResultSAD, b => b.ResultMSE, b => b.ResultNMSE, b => b.ResultMSELum };
 
         static readonly Color model = Color.FromArgb(100, 60, 20);
@@ -44,7 +38,7 @@ namespace ImageCompear.Tests
             TestImages.Load(0, TestImages.Fill(10, 10, model), image);
             Form1.normalizatin = false;
 
-            methods[method](2, 2);
+            Form1.methods[method](2, 2);
 
             Assert.Equal(-1, results[method / 2](CData.ListOfBitmaps[0]));
             Assert.Equal(expected, results[method / 2](CData.ListOfBitmaps[1]), 9);
@@ -61,7 +55,7 @@ namespace ImageCompear.Tests
             TestImages.Load(1, TestImages.Fill(10, 10, Color.FromArgb(110, 60, 20)), TestImages.Fill(10, 10, model), TestImages.Fill(10, 10, Color.FromArgb(110, 110, 20)));
             Form1.normalizatin = true;
 
-            methods[method](2, 2);
+            Form1.methods[method](2, 2);
 
             var result = results[method / 2];
             Assert.Equal(Form1.TreeList[0].Sum(v => v * v), result(CData.ListOfBitmaps[0]), 12);

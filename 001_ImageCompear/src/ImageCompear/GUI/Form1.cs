@@ -30,7 +30,7 @@ namespace ImageCompear.GUI
         /// <summary>
         /// In the order of CData.SortData and of the items of comboBoxMethod.
         /// </summary>
-        private static readonly Action<int, int>[] methods = { CMAX.MAX, CMAX.HMAX, CSAD.SAD, CSAD.HSAD, CMSE.MSE, CMSE.HMSE, CNMSE.NMSE, CNMSE.HNMSE, CMSELum.MSELum, CMSELum.HMSELum };
+        internal static readonly Action<int, int>[] methods = { CMAX.MAX, CMAX.HMAX, CSAD.SAD, CSAD.HSAD, CMSE.MSE, CMSE.HMSE, CNMSE.NMSE, CNMSE.HNMSE, CMSELum.MSELum, CMSELum.HMSELum };
 
         public Form1()
         {
