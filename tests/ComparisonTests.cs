@@ -45,6 +45,18 @@ namespace ImageCompear.Tests
             Assert.Equal(4, Form1.TreeList.Single().Count);
         }
 
+        [Fact]
+        public void SADDividesByThePixelCountOfANonSquareImage()
+        {
+            TestImages.Load(0, TestImages.Fill(10, 5, model), TestImages.Fill(10, 5, Color.FromArgb(110, 60, 20)));
+            Form1.normalizatin = false;
+
+            Form1.methods[2](2, 1);
+
+            // Two 5x5 tiles of 25 * 10 = 250: sqrt(2 * 250^2 / 2 / (10 * 5)).
+            Assert.Equal(Math.Sqrt(1250), CData.ListOfBitmaps[1].ResultSAD, 9);
+        }
+
         // The model between a near image and a far one whose every tile is the largest, so the
         // far image's normalized tiles are all 1 and its total is x * y = 4.
         [Theory]

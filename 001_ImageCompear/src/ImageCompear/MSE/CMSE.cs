@@ -107,8 +107,7 @@ namespace ImageCompear.MSE
                             listGK.Add(result);
                         }
                         resultGK /= x * y;
-                        // Divides by width squared, not width times height.
-                        CData.ListOfBitmaps[i].ResultMSE = Math.Sqrt(resultGK / (CData.ListOfBitmaps[i].OryginalBitmap.Width * CData.ListOfBitmaps[i].OryginalBitmap.Width));
+                        CData.ListOfBitmaps[i].ResultMSE = Math.Sqrt(resultGK / (CData.ListOfBitmaps[i].OryginalBitmap.Width * CData.ListOfBitmaps[i].OryginalBitmap.Height));
                         ListOfResult.Add(listGK);
                         ListOfBitmaps2.Clear();
                     }

@@ -168,8 +168,7 @@ namespace ImageCompear.MSELum
                             listGL.Add(divAll);
                         }
                         resultGL /= x * y;
-                        // Divides by width squared, not width times height.
-                        CData.ListOfBitmaps[i].ResultMSELum = Math.Sqrt(resultGL / (CData.ListOfBitmaps[i].OryginalBitmap.Width * CData.ListOfBitmaps[i].OryginalBitmap.Width));
+                        CData.ListOfBitmaps[i].ResultMSELum = Math.Sqrt(resultGL / (CData.ListOfBitmaps[i].OryginalBitmap.Width * CData.ListOfBitmaps[i].OryginalBitmap.Height));
                         // Only non-model images add a row, so row indexes here are shifted past
                         // the model position.
                         MSELumBliscosc.Add(listGL);

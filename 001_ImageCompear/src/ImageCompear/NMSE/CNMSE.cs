@@ -174,9 +174,9 @@ namespace ImageCompear.NMSE
                             temp.Add(sp);
                         }
                         calkaDoWzoru /= x * y;
-                        // Example: tile sums 2 and 4 with x*y = 2 give (4+16)/2 = 10; with Width
-                        // 100, the result is sqrt(10/10000) ≈ 0.032.
-                        Data.CData.ListOfBitmaps[w].ResultNMSE = Math.Sqrt(calkaDoWzoru / (Data.CData.ListOfBitmaps[w].OryginalBitmap.Width * Data.CData.ListOfBitmaps[w].OryginalBitmap.Width));
+                        // Example: tile sums 2 and 4 with x*y = 2 give (4+16)/2 = 10; for a 100x100
+                        // image, the result is sqrt(10/10000) ≈ 0.032.
+                        Data.CData.ListOfBitmaps[w].ResultNMSE = Math.Sqrt(calkaDoWzoru / (Data.CData.ListOfBitmaps[w].OryginalBitmap.Width * Data.CData.ListOfBitmaps[w].OryginalBitmap.Height));
                         // wyniki has one list per non-model bitmap in list order, so its indexes
                         // skip the model.
                         wyniki.Add(temp);

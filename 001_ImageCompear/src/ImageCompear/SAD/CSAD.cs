@@ -108,10 +108,9 @@ namespace ImageCompear.SAD
                         // square; x * y tiles is assumed to equal modelImages.Count.
                         SUM /= x * y;
 
-                        // The divisor uses Width twice, so an image of width 100 divides by 10000
-                        // whatever its height; the square root then turns the mean square into an
-                        // RMS-like score.
-                        CData.ListOfBitmaps[q].ResultSAD = Math.Sqrt(SUM / (CData.ListOfBitmaps[q].OryginalBitmap.Width * CData.ListOfBitmaps[q].OryginalBitmap.Width));
+                        // The divisor is the image's pixel count; the square root then turns the
+                        // mean square into an RMS-like score.
+                        CData.ListOfBitmaps[q].ResultSAD = Math.Sqrt(SUM / (CData.ListOfBitmaps[q].OryginalBitmap.Width * CData.ListOfBitmaps[q].OryginalBitmap.Height));
                         TreeList.Add(tempList);
                         imageN.Clear();
                     }
