@@ -111,7 +111,7 @@ namespace ImageCompear.MAX
 
                 // The form holds the same list, so normalising below changes its view too.
                 Form1.TreeList = ListOfResult;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && maxResultMAX > 0)
                 {
                     for (int l = 0; l < ListOfResult.Count; l++)
                         for (int k = 0; k < ListOfResult[l].Count; k++)
@@ -197,7 +197,7 @@ namespace ImageCompear.MAX
                 }
 
                 Form1.TreeList = ListOfResult;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && maxResultMAX > 0)
                 {
                     for (int l = 0; l < ListOfResult.Count; l++)
                         for (int k = 0; k < ListOfResult[l].Count; k++)

@@ -113,13 +113,11 @@ namespace ImageCompear.MSE
                     }
                 }
                 Form1.TreeList = ListOfResult;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && maxResultGK > 0)
                 {
                     for (int l = 0; l < ListOfResult.Count; l++)
                         for (int k = 0; k < ListOfResult[l].Count; k++)
                         {
-                            // If every tile is zero the maximum is zero and the division yields
-                            // NaN.
                             ListOfResult[l][k] = ListOfResult[l][k] / maxResultGK;
                         }
 
@@ -204,7 +202,7 @@ namespace ImageCompear.MSE
                     }
                 }
                 Form1.TreeList = ListOfResult;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && maxResultGK > 0)
                 {
                     for (int l = 0; l < ListOfResult.Count; l++)
                         for (int k = 0; k < ListOfResult[l].Count; k++)

@@ -178,13 +178,11 @@ namespace ImageCompear.MSELum
                 // The form receives this list by reference, so the normalisation below changes
                 // what it shows.
                 Form1.TreeList = MSELumBliscosc;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && maxResultGL > 0)
                 {
                     for (int l = 0; l < MSELumBliscosc.Count; l++)
                         for (int k = 0; k < MSELumBliscosc[l].Count; k++)
                         {
-                            // If every tile error is zero the maximum is zero and the division
-                            // yields NaN.
                             MSELumBliscosc[l][k] = MSELumBliscosc[l][k] / maxResultGL;
                         }
 
@@ -295,7 +293,7 @@ namespace ImageCompear.MSELum
                     }
                 }
                 Form1.TreeList = MSELumBliscosc;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && maxResultGL > 0)
                 {
                     for (int l = 0; l < MSELumBliscosc.Count; l++)
                         for (int k = 0; k < MSELumBliscosc[l].Count; k++)

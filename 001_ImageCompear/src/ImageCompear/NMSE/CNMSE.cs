@@ -186,9 +186,8 @@ namespace ImageCompear.NMSE
                 // Form1 receives the same list instance, so the in-place normalization below also
                 // changes what it shows.
                 GUI.Form1.TreeList = wyniki;
-                // With no other bitmaps the loops do not run. If every tile value is 0, max is 0
-                // and the division yields NaN.
-                if (GUI.Form1.normalizatin == true)
+                // If every tile value is 0, max is 0 and the values and totals stay 0.
+                if (GUI.Form1.normalizatin == true && max > 0)
                 {
                     for (int i = 0; i < wyniki.Count; i++)
                         for (int j = 0; j < wyniki[i].Count; j++)
@@ -307,7 +306,7 @@ namespace ImageCompear.NMSE
                     }
                 }
                 GUI.Form1.TreeList = wyniki;
-                if (GUI.Form1.normalizatin == true)
+                if (GUI.Form1.normalizatin == true && max > 0)
                 {
                     for (int i = 0; i < wyniki.Count; i++)
                         for (int j = 0; j < wyniki[i].Count; j++)

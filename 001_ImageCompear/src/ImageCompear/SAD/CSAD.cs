@@ -118,15 +118,14 @@ namespace ImageCompear.SAD
                 // The list is published before normalisation, so the form sees the normalised
                 // values when normalisation is on, as both refer to the same list.
                 Form1.TreeList = TreeList;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && max > 0)
                 {
                     for (int q = 0; q < TreeList.Count; q++)
                     {
                         for (int p = 0; p < TreeList[q].Count; p++)
                         {
                             // max is the largest single tile score across every compared image, so
-                            // after division every tile lies in 0..1; if all scores are zero this
-                            // divides by zero and yields NaN.
+                            // after division every tile lies in 0..1.
                             TreeList[q][p] /= max;
                         }
                     }
@@ -209,7 +208,7 @@ namespace ImageCompear.SAD
                     }
                 }
                 Form1.TreeList = TreeList;
-                if (Form1.normalizatin)
+                if (Form1.normalizatin && max > 0)
                 {
                     for (int q = 0; q < TreeList.Count; q++)
                     {
