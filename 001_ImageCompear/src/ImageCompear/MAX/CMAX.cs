@@ -68,7 +68,8 @@ namespace ImageCompear.MAX
                             progressHandler();
                             // Resizing the compared tile keeps both pointer walks the same length.
                             if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                ListOfBitmaps2[n] = CData.ResizeBitmap(ListOfBitmaps2[n], ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                                using (Bitmap tile = ListOfBitmaps2[n])
+                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
 
                             // Starting at -1 means an empty tile records -1 instead of 0.
                             double max = -1;
@@ -105,6 +106,7 @@ namespace ImageCompear.MAX
                         // sqrt(25 / 2) ≈ 3.54.
                         CData.ListOfBitmaps[i].ResultMAX = Math.Sqrt(resultMAX / (x * y));
                         ListOfResult.Add(listMAX);
+                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
                         ListOfBitmaps2.Clear();
                     }
                 }
@@ -131,6 +133,7 @@ namespace ImageCompear.MAX
                         CData.ListOfBitmaps[index].ResultMAX = result;
                     }
                 }
+                ListOfBitmaps.ForEach(tile => tile.Dispose());
                 ListOfBitmaps.Clear();
             }
             else
@@ -168,7 +171,8 @@ namespace ImageCompear.MAX
                             progressHandler();
 
                             if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                ListOfBitmaps2[n] = CData.ResizeBitmap(ListOfBitmaps2[n], ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                                using (Bitmap tile = ListOfBitmaps2[n])
+                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
 
                             double[,] bmpData = CData.GetHistogram(ListOfBitmaps[n]);
                             double[,] bmpData2 = CData.GetHistogram(ListOfBitmaps2[n]);
@@ -192,6 +196,7 @@ namespace ImageCompear.MAX
                         }
                         CData.ListOfBitmaps[i].ResultMAX = Math.Sqrt(resultMAX / (x * y));
                         ListOfResult.Add(listMAX);
+                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
                         ListOfBitmaps2.Clear();
                     }
                 }
@@ -216,6 +221,7 @@ namespace ImageCompear.MAX
                         CData.ListOfBitmaps[index].ResultMAX = result;
                     }
                 }
+                ListOfBitmaps.ForEach(tile => tile.Dispose());
                 ListOfBitmaps.Clear();
             }
             else

@@ -65,7 +65,8 @@ namespace ImageCompear.MSE
                             // Resizing keeps both tiles the same size so the pointer walks stay in
                             // step.
                             if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                ListOfBitmaps2[n] = CData.ResizeBitmap(ListOfBitmaps2[n], ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                                using (Bitmap tile = ListOfBitmaps2[n])
+                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
 
                             double result = 0;
 
@@ -109,6 +110,7 @@ namespace ImageCompear.MSE
                         resultGK /= x * y;
                         CData.ListOfBitmaps[i].ResultMSE = Math.Sqrt(resultGK / (CData.ListOfBitmaps[i].OryginalBitmap.Width * CData.ListOfBitmaps[i].OryginalBitmap.Height));
                         ListOfResult.Add(listGK);
+                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
                         ListOfBitmaps2.Clear();
                     }
                 }
@@ -133,6 +135,7 @@ namespace ImageCompear.MSE
                         CData.ListOfBitmaps[index].ResultMSE = result;
                     }
                 }
+                ListOfBitmaps.ForEach(tile => tile.Dispose());
                 ListOfBitmaps.Clear();
             }
             else
@@ -170,7 +173,8 @@ namespace ImageCompear.MSE
                             progressHandler();
 
                             if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                ListOfBitmaps2[n] = CData.ResizeBitmap(ListOfBitmaps2[n], ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                                using (Bitmap tile = ListOfBitmaps2[n])
+                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
 
                             double result = 0;
 
@@ -198,6 +202,7 @@ namespace ImageCompear.MSE
                         // Divides by 256, the bin count, instead of an image dimension.
                         CData.ListOfBitmaps[i].ResultMSE = Math.Sqrt(resultGK / 256);
                         ListOfResult.Add(listGK);
+                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
                         ListOfBitmaps2.Clear();
                     }
                 }
@@ -221,6 +226,7 @@ namespace ImageCompear.MSE
                         CData.ListOfBitmaps[index].ResultMSE = result;
                     }
                 }
+                ListOfBitmaps.ForEach(tile => tile.Dispose());
                 ListOfBitmaps.Clear();
             }
             else

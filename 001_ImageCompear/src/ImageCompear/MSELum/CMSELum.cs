@@ -83,7 +83,8 @@ namespace ImageCompear.MSELum
                         // line up index by index in the comparison.
                         if (mybmp.Width != modelX || mybmp.Height != modelY == true)
                         {
-                            mybmp = CData.ResizeBitmap(mybmp, modelX, modelY);
+                            using (Bitmap tile = mybmp)
+                                mybmp = CData.ResizeBitmap(tile, modelX, modelY);
                         }
                     }
                     
@@ -113,6 +114,7 @@ namespace ImageCompear.MSELum
                         bmpPtr += bmpData.Stride - widths * 3;
                     }
                     mybmp.UnlockBits(bmpData);
+                    mybmp.Dispose();
                     ListOfDoubles.Add(doubles);
                 }
             return ListOfDoubles;
@@ -228,13 +230,15 @@ namespace ImageCompear.MSELum
                     {
                         if (mybmp.Width != modelX || mybmp.Height != modelY == true)
                         {
-                            mybmp = CData.ResizeBitmap(mybmp, modelX, modelY);
+                            using (Bitmap tile = mybmp)
+                                mybmp = CData.ResizeBitmap(tile, modelX, modelY);
                         }
                     }
                     double[] doubles = new double[256];
                     // Columns 2, 1 and 0 are treated as red, green and blue, matching the pixel
                     // variant's byte order.
                     double[,] temp = CData.GetHistogram(mybmp);
+                    mybmp.Dispose();
                     for (int i = 0; i < 256; i++)
                     {
                         double temp2 = temp[i, 2] * 0.299 + temp[i, 1] * 0.587 + (temp[i, 0]) * 0.114;

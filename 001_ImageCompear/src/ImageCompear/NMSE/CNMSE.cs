@@ -130,7 +130,8 @@ namespace ImageCompear.NMSE
                             // The other tile is resized to the model tile's size so both pixel
                             // loops read the same number of pixels.
                             if (listaModel[i].Width != listaWzor[i].Width || listaModel[i].Height != listaWzor[i].Height)
-                                listaWzor[i] = Data.CData.ResizeBitmap(listaWzor[i], listaModel[i].Width, listaModel[i].Height);
+                                using (Bitmap tile = listaWzor[i])
+                                    listaWzor[i] = Data.CData.ResizeBitmap(tile, listaModel[i].Width, listaModel[i].Height);
 
                             double sp = 0;
                             BitmapData pixelModelData = listaModel[i].LockBits(new Rectangle(0, 0, listaModel[i].Width, listaModel[i].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
@@ -180,6 +181,7 @@ namespace ImageCompear.NMSE
                         // wyniki has one list per non-model bitmap in list order, so its indexes
                         // skip the model.
                         wyniki.Add(temp);
+                        listaWzor.ForEach(tile => tile.Dispose());
                         listaWzor.Clear();
                     }
                 }
@@ -208,6 +210,8 @@ namespace ImageCompear.NMSE
                         Data.CData.ListOfBitmaps[index].ResultNMSE = sp;
                     }
                 }
+
+                listaModel.ForEach(tile => tile.Dispose());
 
                 listaModel.Clear();
             }
@@ -275,7 +279,8 @@ namespace ImageCompear.NMSE
                         {
                             c.Invoke();
                             if (listaModel[i].Width != listaWzor[i].Width || listaModel[i].Height != listaWzor[i].Height)
-                                listaWzor[i] = Data.CData.ResizeBitmap(listaWzor[i], listaModel[i].Width, listaModel[i].Height);
+                                using (Bitmap tile = listaWzor[i])
+                                    listaWzor[i] = Data.CData.ResizeBitmap(tile, listaModel[i].Width, listaModel[i].Height);
 
                             double sp = 0;
 
@@ -302,6 +307,7 @@ namespace ImageCompear.NMSE
                         // Divides by the 256 bins instead of the image width.
                         Data.CData.ListOfBitmaps[w].ResultNMSE = Math.Sqrt(calkaDoWzoru / 256.0);
                         wyniki.Add(temp);
+                        listaWzor.ForEach(tile => tile.Dispose());
                         listaWzor.Clear();
                     }
                 }
@@ -323,6 +329,8 @@ namespace ImageCompear.NMSE
                         Data.CData.ListOfBitmaps[index].ResultNMSE = sp;
                     }
                 }
+
+                listaModel.ForEach(tile => tile.Dispose());
 
                 listaModel.Clear();
             }

@@ -67,7 +67,8 @@ namespace ImageCompear.SAD
                             // both pointers walk the same number of pixels; imageN must hold at
                             // least as many tiles as modelImages.
                             if (!(modelImages[p].Width == imageN[p].Width && modelImages[p].Height == imageN[p].Height))
-                                imageN[p] = CData.ResizeBitmap(imageN[p], modelImages[p].Width, modelImages[p].Height);
+                                using (Bitmap tile = imageN[p])
+                                    imageN[p] = CData.ResizeBitmap(tile, modelImages[p].Width, modelImages[p].Height);
 
                             double suma = 0.0;
                             BitmapData data1 = modelImages[p].LockBits(new Rectangle(0, 0, modelImages[p].Width, modelImages[p].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
@@ -112,6 +113,7 @@ namespace ImageCompear.SAD
                         // mean square into an RMS-like score.
                         CData.ListOfBitmaps[q].ResultSAD = Math.Sqrt(SUM / (CData.ListOfBitmaps[q].OryginalBitmap.Width * CData.ListOfBitmaps[q].OryginalBitmap.Height));
                         TreeList.Add(tempList);
+                        imageN.ForEach(tile => tile.Dispose());
                         imageN.Clear();
                     }
                 }
@@ -144,12 +146,11 @@ namespace ImageCompear.SAD
                         CData.ListOfBitmaps[index].ResultSAD = SUM;
                     }
                 }
+                modelImages.ForEach(tile => tile.Dispose());
                 modelImages.Clear();
             }
             else
                 MessageBox.Show("Nie wybrano obrazka głównego");
-            // Forces collection because each call creates many tile bitmaps that are only dropped,
-            // not disposed.
             GC.Collect();
         }
 
@@ -178,7 +179,8 @@ namespace ImageCompear.SAD
                         {
                             d();
                             if (!(modelImages[p].Width == imageN[p].Width && modelImages[p].Height == imageN[p].Height))
-                                imageN[p] = CData.ResizeBitmap(imageN[p], modelImages[p].Width, modelImages[p].Height);
+                                using (Bitmap tile = imageN[p])
+                                    imageN[p] = CData.ResizeBitmap(tile, modelImages[p].Width, modelImages[p].Height);
 
                             double[,] histogram1 = CData.GetHistogram(modelImages[p]);
                             double[,] histogram2 = CData.GetHistogram(imageN[p]);
@@ -204,6 +206,7 @@ namespace ImageCompear.SAD
                         // root.
                         CData.ListOfBitmaps[q].ResultSAD = Math.Sqrt(SUM / 256);
                         TreeList.Add(tempList);
+                        imageN.ForEach(tile => tile.Dispose());
                         imageN.Clear();
                     }
                 }
@@ -230,6 +233,7 @@ namespace ImageCompear.SAD
                         CData.ListOfBitmaps[index].ResultSAD = SUM;
                     }
                 }
+                modelImages.ForEach(tile => tile.Dispose());
                 modelImages.Clear();
             }
             else
