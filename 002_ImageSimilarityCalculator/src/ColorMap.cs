@@ -28,7 +28,10 @@ namespace ImageSimilarityCalculator
         }
         public static ColorMap Create(System.Drawing.Image i)
         {
-            return Create("", new Bitmap(i));
+            using (Bitmap b = new Bitmap(i))
+            {
+                return Create("", b);
+            }
         }
 
         public static ColorMap Create(System.Drawing.Bitmap b)
@@ -38,7 +41,10 @@ namespace ImageSimilarityCalculator
 
         public static ColorMap Create(string name, System.Drawing.Image i)
         {
-            return Create(name, new Bitmap(i));
+            using (Bitmap b = new Bitmap(i))
+            {
+                return Create(name, b);
+            }
         }
 
         public static ColorMap Create(string name, System.Drawing.Bitmap b)
