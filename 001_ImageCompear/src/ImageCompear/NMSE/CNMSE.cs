@@ -212,7 +212,6 @@ namespace ImageCompear.NMSE
                 }
 
                 listaModel.ForEach(tile => tile.Dispose());
-
                 listaModel.Clear();
             }
             else
@@ -331,7 +330,6 @@ namespace ImageCompear.NMSE
                 }
 
                 listaModel.ForEach(tile => tile.Dispose());
-
                 listaModel.Clear();
             }
             else
