@@ -22,15 +22,15 @@ namespace ImageCompear.NMSE
         public static event dProgress EProgres
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { c += value; }
+            add { progressHandler += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { c -= value; }
+            remove { progressHandler -= value; }
         }
         /// <summary>
         /// The delegate starts with increaseProgress, so the per-tile Invoke always has a target
         /// and Progress counts tiles even with no subscriber.
         /// </summary>
-        private static dProgress c = new dProgress(increaseProgress);
+        private static dProgress progressHandler = new dProgress(increaseProgress);
         /// <summary>
         /// Counts processed tiles across all runs and is never reset in this class.
         /// </summary>
@@ -126,7 +126,7 @@ namespace ImageCompear.NMSE
                         {
                             // One progress tick per tile of each compared bitmap, raised before
                             // the tile is processed.
-                            c.Invoke();
+                            progressHandler.Invoke();
                             // The other tile is resized to the model tile's size so both pixel
                             // loops read the same number of pixels.
                             if (listaModel[i].Width != listaWzor[i].Width || listaModel[i].Height != listaWzor[i].Height)
@@ -276,7 +276,7 @@ namespace ImageCompear.NMSE
 
                         for (int i = 0; i < listaModel.Count; i++)
                         {
-                            c.Invoke();
+                            progressHandler.Invoke();
                             if (listaModel[i].Width != listaWzor[i].Width || listaModel[i].Height != listaWzor[i].Height)
                                 using (Bitmap tile = listaWzor[i])
                                     listaWzor[i] = Data.CData.ResizeBitmap(tile, listaModel[i].Width, listaModel[i].Height);

@@ -24,12 +24,12 @@ namespace ImageCompear.SAD
         /// The private handler always runs first, so Progress counts every tile even with no
         /// subscribers.
         /// </summary>
-        private static dProgress d = new dProgress(increaseProgress);
+        private static dProgress progressHandler = new dProgress(increaseProgress);
 
         public static event dProgress EProgres
         {
-            add { d += value; }
-            remove { d -= value; }
+            add { progressHandler += value; }
+            remove { progressHandler -= value; }
         }
 
         private static void increaseProgress()
@@ -62,7 +62,7 @@ namespace ImageCompear.SAD
                         {
                             // Raises progress once per tile compared, so a full run fires (images
                             // - 1) * tile count times.
-                            d();
+                            progressHandler();
                             // Tiles of the compared image are resized to the model tile size so
                             // both pointers walk the same number of pixels; imageN must hold at
                             // least as many tiles as modelImages.
@@ -177,7 +177,7 @@ namespace ImageCompear.SAD
                         double SUM = 0;
                         for (int p = 0; p < modelImages.Count; p++)
                         {
-                            d();
+                            progressHandler();
                             if (!(modelImages[p].Width == imageN[p].Width && modelImages[p].Height == imageN[p].Height))
                                 using (Bitmap tile = imageN[p])
                                     imageN[p] = CData.ResizeBitmap(tile, modelImages[p].Width, modelImages[p].Height);
