@@ -55,7 +55,7 @@ namespace ImageCompear.MSELum
         /// Returns one array per tile, row by row, x tiles across and y tiles down; with model true
         /// it also records the tile size used to resize the others.
         /// </summary>
-        private static unsafe List<double[]> divideBitmapToLumnination(Bitmap b, int x, int y, bool model)
+        private static unsafe List<double[]> divideBitmapToLuminance(Bitmap b, int x, int y, bool model)
         {
             List<double[]> ListOfDoubles = new List<double[]>();
             for (int l = 0; l < y; l++)
@@ -137,7 +137,7 @@ namespace ImageCompear.MSELum
                 // The model is marked with -1 so it can be told apart from scored images.
                 CData.ListOfBitmaps[modelBitmap].ResultMSELum = -1;
 
-                List<double[]> ListOfDoubles = divideBitmapToLumnination(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y, true);
+                List<double[]> ListOfDoubles = divideBitmapToLuminance(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y, true);
 
                 for (int i = 0; i < CData.ListOfBitmaps.Count; i++)
                 {
@@ -146,7 +146,7 @@ namespace ImageCompear.MSELum
                     {
 
 
-                        List<double[]> ListOfDoubles2 = divideBitmapToLumnination(CData.ListOfBitmaps[i].OryginalBitmap, x, y, false);
+                        List<double[]> ListOfDoubles2 = divideBitmapToLuminance(CData.ListOfBitmaps[i].OryginalBitmap, x, y, false);
 
                         double resultGL = 0;
                         for (int n = 0; n < ListOfDoubles.Count; n++)
@@ -211,7 +211,7 @@ namespace ImageCompear.MSELum
         /// Histogram variant: each tile is reduced to 256 values, one per histogram bin, passed
         /// through the same luminance mapping.
         /// </summary>
-        private static List<double[]> hDivideBitmapToLumnination(Bitmap b, int x, int y, bool model)
+        private static List<double[]> hDivideBitmapToLuminance(Bitmap b, int x, int y, bool model)
         {
             List<double[]> ListOfDoubles = new List<double[]>();
             for (int l = 0; l < y; l++)
@@ -265,14 +265,14 @@ namespace ImageCompear.MSELum
 
                 CData.ListOfBitmaps[modelBitmap].ResultMSELum = -1;
 
-                List<double[]> ListOfDoubles = hDivideBitmapToLumnination(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y, true);
+                List<double[]> ListOfDoubles = hDivideBitmapToLuminance(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y, true);
 
                 for (int i = 0; i < CData.ListOfBitmaps.Count; i++)
                 {
                     listGL = new List<double>();
                     if (i != modelBitmap)
                     {
-                        List<double[]> ListOfDoubles2 = hDivideBitmapToLumnination(CData.ListOfBitmaps[i].OryginalBitmap, x, y, false);
+                        List<double[]> ListOfDoubles2 = hDivideBitmapToLuminance(CData.ListOfBitmaps[i].OryginalBitmap, x, y, false);
 
                         double resultGL = 0;
                         for (int n = 0; n < ListOfDoubles.Count; n++)
