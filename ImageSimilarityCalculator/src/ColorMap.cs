@@ -132,10 +132,10 @@ namespace ImageSimilarityCalculator
             int area = b.Width * b.Height;
 
             // Each share is a percent of all pixels, so r, g, b and m sum to 100.
-            this.r = (double)countR * 100.0 / area;
-            this.g = (double)countG * 100.0 / area;
-            this.b = (double)countB * 100.0 / area;
-            this.m = (double)countM * 100.0 / area;
+            this.r = countR * 100.0 / area;
+            this.g = countG * 100.0 / area;
+            this.b = countB * 100.0 / area;
+            this.m = countM * 100.0 / area;
 
             for (int i = 0; i < hsvStep; ++i)
             {

@@ -94,7 +94,7 @@ namespace ImageCompear.Data
             double[,] profile = new double [256,3];
 
             System.Drawing.Imaging.BitmapData bitmapData = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-            byte* pPixel = (byte*)(void*)bitmapData.Scan0;
+            byte* pPixel = (byte*)bitmapData.Scan0;
             int nHeight = image.Height;
             int nWidth = image.Width;
 

@@ -85,7 +85,7 @@ namespace ImageCompear.MAX
                             {
                                 for (int k = 0; k < widths; k++)
                                 {
-                                    double temp = Math.Abs(((byte*)(bmpPtr + 2))[0] - ((byte*)(bmpPtr2 + 2))[0]) + Math.Abs(((byte*)(bmpPtr + 1))[0] - ((byte*)(bmpPtr2 + 1))[0]) + Math.Abs((*bmpPtr) - (*bmpPtr2));
+                                    double temp = Math.Abs(*(bmpPtr + 2) - *(bmpPtr2 + 2)) + Math.Abs(*(bmpPtr + 1) - *(bmpPtr2 + 1)) + Math.Abs((*bmpPtr) - (*bmpPtr2));
 
                                     bmpPtr += 3;
                                     bmpPtr2 += 3;

@@ -85,10 +85,10 @@ namespace ImageCompear.MSE
                                     // Byte arithmetic is promoted to int, so differences keep
                                     // their sign before squaring; one pixel is at most 3 * 255² =
                                     // 195075.
-                                    double temp = (((byte*)(bmpPtr + 2))[0] - ((byte*)(bmpPtr2 + 2))[0])
-                                         * (((byte*)(bmpPtr + 2))[0] - ((byte*)(bmpPtr2 + 2))[0])
-                                         + (((byte*)(bmpPtr + 1))[0] - ((byte*)(bmpPtr2 + 1))[0])
-                                         * (((byte*)(bmpPtr + 1))[0] - ((byte*)(bmpPtr2 + 1))[0])
+                                    double temp = (*(bmpPtr + 2) - *(bmpPtr2 + 2))
+                                         * (*(bmpPtr + 2) - *(bmpPtr2 + 2))
+                                         + (*(bmpPtr + 1) - *(bmpPtr2 + 1))
+                                         * (*(bmpPtr + 1) - *(bmpPtr2 + 1))
                                          + ((*bmpPtr) - (*bmpPtr2)) * ((*bmpPtr) - (*bmpPtr2));
                                     bmpPtr += 3;
                                     bmpPtr2 += 3;

@@ -102,7 +102,7 @@ namespace ImageCompear.MSELum
 
                             // Weights 0.299, 0.587 and 0.114 on red, green and blue give luma in
                             // the 0 to 255 range.
-                            double temp = ((byte*)(bmpPtr + 2))[0] * 0.299 + ((byte*)(bmpPtr + 1))[0] * 0.587 + (*bmpPtr) * 0.114;
+                            double temp = *(bmpPtr + 2) * 0.299 + *(bmpPtr + 1) * 0.587 + (*bmpPtr) * 0.114;
                             // A zero value is nudged to 0.001 so the power term below is never
                             // taken of zero.
                             if (temp == 0) temp = 0.001;

@@ -75,8 +75,8 @@ namespace ImageCompear.SAD
 
                             BitmapData data2 = imageN[p].LockBits(new Rectangle(0, 0, imageN[p].Width, imageN[p].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
 
-                            byte* wsk1 = (byte*)(void*)data1.Scan0;
-                            byte* wsk2 = (byte*)(void*)data2.Scan0;
+                            byte* wsk1 = (byte*)data1.Scan0;
+                            byte* wsk2 = (byte*)data2.Scan0;
                             int wysokosc = modelImages[p].Height;
                             int szerokosc = modelImages[p].Width;
                             for (int i = 0; i < wysokosc; i++)
@@ -87,8 +87,8 @@ namespace ImageCompear.SAD
                                     // 24bpp pixels are stored as blue, green, red, so offsets 2, 1
                                     // and 0 give the red, green and blue channels; each pixel
                                     // contributes 0..765.
-                                    double result = Math.Abs((double)(*(wsk1 + 2)) - (double)(*(wsk2 + 2))) +
-                                        Math.Abs((double)(*(wsk1 + 1)) - (double)(*(wsk2 + 1))) + Math.Abs((double)(*(wsk1 + 0)) - (double)(*(wsk2 + 0)));
+                                    double result = Math.Abs(*(wsk1 + 2) - *(wsk2 + 2)) +
+                                        Math.Abs(*(wsk1 + 1) - *(wsk2 + 1)) + Math.Abs(*(wsk1 + 0) - *(wsk2 + 0));
                                     wsk1 += 3;
                                     wsk2 += 3;
                                     suma += result;
