@@ -81,7 +81,7 @@ namespace ImageCompear.MSELum
                     {
                         // Tiles of a different size are resized to the model tile so that arrays
                         // line up index by index in the comparison.
-                        if (mybmp.Width != modelX || mybmp.Height != modelY == true)
+                        if (mybmp.Width != modelX || mybmp.Height != modelY)
                         {
                             using (Bitmap tile = mybmp)
                                 mybmp = CData.ResizeBitmap(tile, modelX, modelY);
@@ -228,7 +228,7 @@ namespace ImageCompear.MSELum
                     }
                     else
                     {
-                        if (mybmp.Width != modelX || mybmp.Height != modelY == true)
+                        if (mybmp.Width != modelX || mybmp.Height != modelY)
                         {
                             using (Bitmap tile = mybmp)
                                 mybmp = CData.ResizeBitmap(tile, modelX, modelY);

@@ -189,7 +189,7 @@ namespace ImageCompear.NMSE
                 // changes what it shows.
                 GUI.Form1.TreeList = wyniki;
                 // If every tile value is 0, max is 0 and the values and totals stay 0.
-                if (GUI.Form1.normalizatin == true && max > 0)
+                if (GUI.Form1.normalizatin && max > 0)
                 {
                     for (int i = 0; i < wyniki.Count; i++)
                         for (int j = 0; j < wyniki[i].Count; j++)
@@ -311,7 +311,7 @@ namespace ImageCompear.NMSE
                     }
                 }
                 GUI.Form1.TreeList = wyniki;
-                if (GUI.Form1.normalizatin == true && max > 0)
+                if (GUI.Form1.normalizatin && max > 0)
                 {
                     for (int i = 0; i < wyniki.Count; i++)
                         for (int j = 0; j < wyniki[i].Count; j++)
