@@ -53,34 +53,34 @@ namespace ImageCompear.MAX
                 // The model is marked with -1 so it can be told apart from scored images.
                 CData.ListOfBitmaps[modelBitmap].ResultMAX = -1;
 
-                List<Bitmap> ListOfBitmaps = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
+                List<Bitmap> ListOfModelTiles = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
 
                 for (int i = 0; i < CData.ListOfBitmaps.Count; i++)
                 {
                     listMAX = new List<double>();
                     if (i != modelBitmap)
                     {
-                        List<Bitmap> ListOfBitmaps2 = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
+                        List<Bitmap> ListOfTiles = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
 
                         double resultMAX = 0;
-                        for (int n = 0; n < ListOfBitmaps.Count; n++)
+                        for (int n = 0; n < ListOfModelTiles.Count; n++)
                         {
                             progressHandler();
                             // Resizing the compared tile keeps both pointer walks the same length.
-                            if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                using (Bitmap tile = ListOfBitmaps2[n])
-                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                            if (ListOfModelTiles[n].Width != ListOfTiles[n].Width || ListOfModelTiles[n].Height != ListOfTiles[n].Height)
+                                using (Bitmap tile = ListOfTiles[n])
+                                    ListOfTiles[n] = CData.ResizeBitmap(tile, ListOfModelTiles[n].Width, ListOfModelTiles[n].Height);
 
                             // Starting at -1 means an empty tile records -1 instead of 0.
                             double max = -1;
 
-                            BitmapData bmpData = ListOfBitmaps[n].LockBits(new Rectangle(0, 0, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
-                            BitmapData bmpData2 = ListOfBitmaps2[n].LockBits(new Rectangle(0, 0, ListOfBitmaps2[n].Width, ListOfBitmaps2[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                            BitmapData bmpData = ListOfModelTiles[n].LockBits(new Rectangle(0, 0, ListOfModelTiles[n].Width, ListOfModelTiles[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                            BitmapData bmpData2 = ListOfTiles[n].LockBits(new Rectangle(0, 0, ListOfTiles[n].Width, ListOfTiles[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
 
                             byte* bmpPtr = (byte*)bmpData.Scan0;
                             byte* bmpPtr2 = (byte*)bmpData2.Scan0;
 
-                            int heights = ListOfBitmaps[n].Height, widths = ListOfBitmaps[n].Width;
+                            int heights = ListOfModelTiles[n].Height, widths = ListOfModelTiles[n].Width;
                             for (int j = 0; j < heights; j++)
                             {
                                 for (int k = 0; k < widths; k++)
@@ -95,8 +95,8 @@ namespace ImageCompear.MAX
                                 bmpPtr += bmpData.Stride - widths * 3;
                                 bmpPtr2 += bmpData2.Stride - widths * 3;
                             }
-                            ListOfBitmaps[n].UnlockBits(bmpData);
-                            ListOfBitmaps2[n].UnlockBits(bmpData2);
+                            ListOfModelTiles[n].UnlockBits(bmpData);
+                            ListOfTiles[n].UnlockBits(bmpData2);
                             resultMAX += max * max;
                             if (maxResultMAX < max)
                                 maxResultMAX = max;
@@ -106,8 +106,8 @@ namespace ImageCompear.MAX
                         // sqrt(25 / 2) ≈ 3.54.
                         CData.ListOfBitmaps[i].ResultMAX = Math.Sqrt(resultMAX / (x * y));
                         ListOfResult.Add(listMAX);
-                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
-                        ListOfBitmaps2.Clear();
+                        ListOfTiles.ForEach(tile => tile.Dispose());
+                        ListOfTiles.Clear();
                     }
                 }
 
@@ -133,8 +133,8 @@ namespace ImageCompear.MAX
                         CData.ListOfBitmaps[index].ResultMAX = result;
                     }
                 }
-                ListOfBitmaps.ForEach(tile => tile.Dispose());
-                ListOfBitmaps.Clear();
+                ListOfModelTiles.ForEach(tile => tile.Dispose());
+                ListOfModelTiles.Clear();
             }
             else
                 MessageBox.Show("Nie wybrano obrazka głównego");
@@ -156,26 +156,26 @@ namespace ImageCompear.MAX
 
                 CData.ListOfBitmaps[modelBitmap].ResultMAX = -1;
 
-                List<Bitmap> ListOfBitmaps = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
+                List<Bitmap> ListOfModelTiles = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
 
                 for (int i = 0; i < CData.ListOfBitmaps.Count; i++)
                 {
                     listMAX = new List<double>();
                     if (i != modelBitmap)
                     {
-                        List<Bitmap> ListOfBitmaps2 = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
+                        List<Bitmap> ListOfTiles = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
 
                         double resultMAX = 0;
-                        for (int n = 0; n < ListOfBitmaps.Count; n++)
+                        for (int n = 0; n < ListOfModelTiles.Count; n++)
                         {
                             progressHandler();
 
-                            if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                using (Bitmap tile = ListOfBitmaps2[n])
-                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                            if (ListOfModelTiles[n].Width != ListOfTiles[n].Width || ListOfModelTiles[n].Height != ListOfTiles[n].Height)
+                                using (Bitmap tile = ListOfTiles[n])
+                                    ListOfTiles[n] = CData.ResizeBitmap(tile, ListOfModelTiles[n].Width, ListOfModelTiles[n].Height);
 
-                            double[,] bmpData = CData.GetHistogram(ListOfBitmaps[n]);
-                            double[,] bmpData2 = CData.GetHistogram(ListOfBitmaps2[n]);
+                            double[,] bmpData = CData.GetHistogram(ListOfModelTiles[n]);
+                            double[,] bmpData2 = CData.GetHistogram(ListOfTiles[n]);
 
                             double max = -1;
                             for (int j = 0; j < 256; j++)
@@ -196,8 +196,8 @@ namespace ImageCompear.MAX
                         }
                         CData.ListOfBitmaps[i].ResultMAX = Math.Sqrt(resultMAX / (x * y));
                         ListOfResult.Add(listMAX);
-                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
-                        ListOfBitmaps2.Clear();
+                        ListOfTiles.ForEach(tile => tile.Dispose());
+                        ListOfTiles.Clear();
                     }
                 }
 
@@ -221,8 +221,8 @@ namespace ImageCompear.MAX
                         CData.ListOfBitmaps[index].ResultMAX = result;
                     }
                 }
-                ListOfBitmaps.ForEach(tile => tile.Dispose());
-                ListOfBitmaps.Clear();
+                ListOfModelTiles.ForEach(tile => tile.Dispose());
+                ListOfModelTiles.Clear();
             }
             else
                 MessageBox.Show("Nie wybrano obrazka głównego");

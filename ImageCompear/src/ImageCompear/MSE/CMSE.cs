@@ -49,34 +49,34 @@ namespace ImageCompear.MSE
                 // The model is marked with -1 so it can be told apart from scored images.
                 CData.ListOfBitmaps[modelBitmap].ResultMSE = -1;
 
-                List<Bitmap> ListOfBitmaps = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
+                List<Bitmap> ListOfModelTiles = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
 
                 for (int i = 0; i < CData.ListOfBitmaps.Count; i++)
                 {
                     listGK = new List<double>();
                     if (i != modelBitmap)
                     {
-                        List<Bitmap> ListOfBitmaps2 = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
+                        List<Bitmap> ListOfTiles = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
 
                         double resultGK = 0;
-                        for (int n = 0; n < ListOfBitmaps.Count; n++)
+                        for (int n = 0; n < ListOfModelTiles.Count; n++)
                         {
                             progressHandler();
                             // Resizing keeps both tiles the same size so the pointer walks stay in
                             // step.
-                            if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                using (Bitmap tile = ListOfBitmaps2[n])
-                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                            if (ListOfModelTiles[n].Width != ListOfTiles[n].Width || ListOfModelTiles[n].Height != ListOfTiles[n].Height)
+                                using (Bitmap tile = ListOfTiles[n])
+                                    ListOfTiles[n] = CData.ResizeBitmap(tile, ListOfModelTiles[n].Width, ListOfModelTiles[n].Height);
 
                             double result = 0;
 
-                            BitmapData bmpData = ListOfBitmaps[n].LockBits(new Rectangle(0, 0, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
-                            BitmapData bmpData2 = ListOfBitmaps2[n].LockBits(new Rectangle(0, 0, ListOfBitmaps2[n].Width, ListOfBitmaps2[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                            BitmapData bmpData = ListOfModelTiles[n].LockBits(new Rectangle(0, 0, ListOfModelTiles[n].Width, ListOfModelTiles[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                            BitmapData bmpData2 = ListOfTiles[n].LockBits(new Rectangle(0, 0, ListOfTiles[n].Width, ListOfTiles[n].Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
 
                             byte* bmpPtr = (byte*)bmpData.Scan0;
                             byte* bmpPtr2 = (byte*)bmpData2.Scan0;
 
-                            int heights = ListOfBitmaps[n].Height, widths = ListOfBitmaps[n].Width;
+                            int heights = ListOfModelTiles[n].Height, widths = ListOfModelTiles[n].Width;
                             for (int j = 0; j < heights; j++)
                             {
                                 for (int k = 0; k < widths; k++)
@@ -97,8 +97,8 @@ namespace ImageCompear.MSE
                                 bmpPtr += bmpData.Stride - widths * 3;
                                 bmpPtr2 += bmpData2.Stride - widths * 3;
                             }
-                            ListOfBitmaps[n].UnlockBits(bmpData);
-                            ListOfBitmaps2[n].UnlockBits(bmpData2);
+                            ListOfModelTiles[n].UnlockBits(bmpData);
+                            ListOfTiles[n].UnlockBits(bmpData2);
 
                             // Squaring the tile sums again makes large tiles dominate; e.g. tile
                             // sums 2 and 4 give 20.
@@ -110,8 +110,8 @@ namespace ImageCompear.MSE
                         resultGK /= x * y;
                         CData.ListOfBitmaps[i].ResultMSE = Math.Sqrt(resultGK / (CData.ListOfBitmaps[i].OryginalBitmap.Width * CData.ListOfBitmaps[i].OryginalBitmap.Height));
                         ListOfResult.Add(listGK);
-                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
-                        ListOfBitmaps2.Clear();
+                        ListOfTiles.ForEach(tile => tile.Dispose());
+                        ListOfTiles.Clear();
                     }
                 }
                 Form1.TreeList = ListOfResult;
@@ -135,8 +135,8 @@ namespace ImageCompear.MSE
                         CData.ListOfBitmaps[index].ResultMSE = result;
                     }
                 }
-                ListOfBitmaps.ForEach(tile => tile.Dispose());
-                ListOfBitmaps.Clear();
+                ListOfModelTiles.ForEach(tile => tile.Dispose());
+                ListOfModelTiles.Clear();
             }
             else
                 MessageBox.Show("Nie wybrano obrazka głównego");
@@ -158,28 +158,28 @@ namespace ImageCompear.MSE
 
                 CData.ListOfBitmaps[modelBitmap].ResultMSE = -1;
 
-                List<Bitmap> ListOfBitmaps = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
+                List<Bitmap> ListOfModelTiles = CData.DivideBitmap(CData.ListOfBitmaps[modelBitmap].OryginalBitmap, x, y);
 
                 for (int i = 0; i < CData.ListOfBitmaps.Count; i++)
                 {
                     listGK = new List<double>();
                     if (i != modelBitmap)
                     {
-                        List<Bitmap> ListOfBitmaps2 = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
+                        List<Bitmap> ListOfTiles = CData.DivideBitmap(CData.ListOfBitmaps[i].OryginalBitmap, x, y);
 
                         double resultGK = 0;
-                        for (int n = 0; n < ListOfBitmaps.Count; n++)
+                        for (int n = 0; n < ListOfModelTiles.Count; n++)
                         {
                             progressHandler();
 
-                            if (ListOfBitmaps[n].Width != ListOfBitmaps2[n].Width || ListOfBitmaps[n].Height != ListOfBitmaps2[n].Height)
-                                using (Bitmap tile = ListOfBitmaps2[n])
-                                    ListOfBitmaps2[n] = CData.ResizeBitmap(tile, ListOfBitmaps[n].Width, ListOfBitmaps[n].Height);
+                            if (ListOfModelTiles[n].Width != ListOfTiles[n].Width || ListOfModelTiles[n].Height != ListOfTiles[n].Height)
+                                using (Bitmap tile = ListOfTiles[n])
+                                    ListOfTiles[n] = CData.ResizeBitmap(tile, ListOfModelTiles[n].Width, ListOfModelTiles[n].Height);
 
                             double result = 0;
 
-                            double[,] bmpData = CData.GetHistogram(ListOfBitmaps[n]);
-                            double[,] bmpData2 = CData.GetHistogram(ListOfBitmaps2[n]);
+                            double[,] bmpData = CData.GetHistogram(ListOfModelTiles[n]);
+                            double[,] bmpData2 = CData.GetHistogram(ListOfTiles[n]);
 
 
                             for (int j = 0; j < 256; j++)
@@ -202,8 +202,8 @@ namespace ImageCompear.MSE
                         // Divides by 256, the bin count, instead of an image dimension.
                         CData.ListOfBitmaps[i].ResultMSE = Math.Sqrt(resultGK / 256);
                         ListOfResult.Add(listGK);
-                        ListOfBitmaps2.ForEach(tile => tile.Dispose());
-                        ListOfBitmaps2.Clear();
+                        ListOfTiles.ForEach(tile => tile.Dispose());
+                        ListOfTiles.Clear();
                     }
                 }
                 Form1.TreeList = ListOfResult;
@@ -226,8 +226,8 @@ namespace ImageCompear.MSE
                         CData.ListOfBitmaps[index].ResultMSE = result;
                     }
                 }
-                ListOfBitmaps.ForEach(tile => tile.Dispose());
-                ListOfBitmaps.Clear();
+                ListOfModelTiles.ForEach(tile => tile.Dispose());
+                ListOfModelTiles.Clear();
             }
             else
                 MessageBox.Show("Nie wybrano obrazka głównego");
